@@ -59,7 +59,7 @@ public static class GameScene
         placer.buildAndBlockers = 1 << 0 | 1 << BuildAreaLayer;
         placer.block = blockPrefab;
         placer.cooldown = 5;
-        placer.potentialBlock = preview.GetComponent<PotentialBlockDisplay>();
+        placer.potentialBlock = potentialBlock;
 
         var colouring = Make("Block Colouring").AddComponent<BlockColouring>();
         var colours = new[] { new Color(0, 0, 1), new Color(1, 0, 0), new Color(0.5f, 0, 0.5f), new Color(1, 1, 0), new Color(0, 1, 0) };

@@ -94,7 +94,12 @@ namespace UnityEngine
                     var gap = (Vector2)(a.transform.position - b.transform.position);
                     var overlapX = a.halfSize.x + b.halfSize.x - Mathf.Abs(gap.x);
                     var overlapY = a.halfSize.y + b.halfSize.y - Mathf.Abs(gap.y);
-                    if ((bodyA == null && bodyB == null) || overlapX <= 0 || overlapY <= 0 || !now.Add((a, b)) || touching.Contains((a, b)))
+                    if ((bodyA == null && bodyB == null) || overlapX <= 0 || overlapY <= 0)
+                    {
+                        continue;
+                    }
+                    now.Add((a, b));
+                    if (touching.Contains((a, b)))
                     {
                         continue;
                     }

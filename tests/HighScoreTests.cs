@@ -40,7 +40,7 @@ public class HighScoreTests : SceneTests
         HighscoreManager.instance.AddScore("BBB", 300);
         GameScene.Load();
         Play("show");
-        Assert.Contains("Position: 1st\nScore: 300\nName: BBB\nPosition: 2nd\nScore: 100\nName: AAA", Output.Replace("\r", ""));
+        Assert.Contains("Position: 1st\nScore: 300\nName: BBB\nPosition: 2nd\nScore: 100\nName: AAA", Output);
         Play("press Clear scores");
         Assert.Null(GameObject.Find("Row(Clone)"));
         Assert.Empty(HighscoreManager.instance.GetScores());

@@ -146,13 +146,13 @@ public class PlayTests : SceneTests
         Assert.Equal(2, block.Life);
         Assert.Equal("damage2", block.damageRenderer.sprite.name);
         Assert.True(block.damageRenderer.gameObject.activeInHierarchy);
-        Assert.Contains("sound: hitBlock\n", Output.Replace("\r", ""));
+        Assert.Contains("sound: hitBlock\n", Output);
         HitFromBelow(1, 1);
         Assert.Contains("sound: hitBlockDamaged", Output);
         HitFromBelow(1, 1);
         Assert.Null(BlockAt(1, 1));
         Assert.Null(GameObject.Find("Block(Clone)"));
-        Assert.Matches("sound: hitBlockDead2?\n", Output.Replace("\r", ""));
+        Assert.Matches("sound: hitBlockDead2?\n", Output);
         var broken = GameObject.Find("Broken Block(Clone)").GetComponent<StagedActivation>();
         Assert.All(broken.sprites, s => Assert.Equal(block.sprite.color, s.color));
         Assert.Equal(RigidbodyType2D.Dynamic, broken.bodies[0].bodyType);
@@ -247,7 +247,7 @@ public class PlayTests : SceneTests
     [Fact]
     public void MenuMusicPlaysAtLoadAndGameMusicAtStart()
     {
-        Assert.Contains("sound: mainMenuLoop\n", Output.Replace("\r", ""));
+        Assert.Contains("sound: mainMenuLoop\n", Output);
         Assert.Contains("sound: mainMenuLoopOver", Output);
         Assert.DoesNotMatch("backgroundLoop", Output);
         Play("press Start");

@@ -20,7 +20,7 @@ public abstract class SceneTests
         GameScene.Load();
     }
 
-    protected string Output => output.ToString();
+    protected string Output => output.ToString().Replace("\r", "");
     protected static GameState Game => GameState.instance;
     protected static Rigidbody2D BallBody => Game.CurrentBall.GetComponent<Rigidbody2D>();
     protected static List<Block> Blocks => Game.blockArea.blocks;
