@@ -34,7 +34,7 @@ public class Block : MonoBehaviour
         get
         { return blockType == EBlockType.LIFE; }
         set
-        { blockType = EBlockType.LIFE; }
+        { if (value != isLifeBlock) blockType = value ? EBlockType.LIFE : EBlockType.SIMPLE; }
     }
 
     public BlockColour Colour
@@ -92,13 +92,19 @@ public class Block : MonoBehaviour
         }
     }
 
+    void Awake()
+    {
+        life = startLife;
+    }
+
     // Start is called before the first frame update
     void Start()
     {
-        // Registration happens before life is set, so BlockCreated sees the prefab's default life.
+        // Registration happens before the life setter runs, so BlockCreated sees startLife plus any
+        // neighbour bonus added since Awake.
         GameState.instance.BlockCreated(this);
         // alert score manager
-        Life = startLife;
+        Life = life;
     }
 
     public virtual void Die()

@@ -157,7 +157,11 @@ public class GameState : MonoBehaviour
 
     public void NewBall()
     {
+        var minSpeed = CurrentBall.minSpeed;
         CurrentBall = Instantiate(BallPrefab);
+        CurrentBall.minSpeed = minSpeed;
+        CurrentBall.onCollisionPaddle.AddListener(soundManager.OnHitPaddle);
+        CurrentBall.onCollisionWall.AddListener(soundManager.OnHitWall);
         CurrentBall.transform.position = this.Paddle.transform.position
                 + new Vector3(0, this.Paddle.transform.localScale.y + (CurrentBall.transform.localScale.y / 2), 0);
     }

@@ -59,7 +59,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public bool CompareTag(string tag) => this.tag == tag;
 
-        /// <summary>An object that becomes active for the first time gets Awake and Start at once.</summary>
+        /// <summary>An object that becomes active for the first time gets Awake at once, and Start at the next frame.</summary>
         public void SetActive(bool value)
         {
             activeSelf = value;

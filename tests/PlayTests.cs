@@ -22,7 +22,7 @@ public class PlayTests : SceneTests
         Play("press Start");
         Park();
         var colour = BlockPlacer.instance.NextColour;
-        Play("click 1 1");
+        Play("click 1 1", "wait 0.02");
         var block = BlockAt(1, 1);
         Assert.Equal(new Vector3(1, 1), block.transform.position);
         Assert.Equal(colour, block.Colour);
@@ -37,11 +37,11 @@ public class PlayTests : SceneTests
     {
         Play("press Start");
         Park();
-        Play("click 1 1", "click 2 1");
+        Play("click 1 1", "click 2 1", "wait 0.02");
         Assert.Null(BlockAt(2, 1));
-        Play("wait 5", "click 1 1", "click 1 -4", "click 5 1");
+        Play("wait 5", "click 1 1", "click 1 -4", "click 5 1", "wait 0.02");
         Assert.Equal(4, Blocks.Count);
-        Play("click 2 1");
+        Play("click 2 1", "wait 0.02");
         Assert.NotNull(BlockAt(2, 1));
     }
 
@@ -51,7 +51,7 @@ public class PlayTests : SceneTests
         Play("press Start");
         Park();
         BlockPlacer.instance.colourQueue.InsertRange(0, new[] { BlockColour.Red, BlockColour.Red, BlockColour.Green });
-        Play("click 1 1", "wait 5", "click 2 1", "wait 5", "click 1 0");
+        Play("click 1 1", "wait 5", "click 2 1", "wait 5", "click 1 0", "wait 0.02");
         Assert.Equal(4, BlockAt(1, 1).Life);
         Assert.Equal(4, BlockAt(2, 1).Life);
         Assert.Equal(3, BlockAt(1, 0).Life);
@@ -140,7 +140,7 @@ public class PlayTests : SceneTests
     {
         Play("press Start");
         Park();
-        Play("click 1 1");
+        Play("click 1 1", "wait 0.02");
         var block = BlockAt(1, 1);
         HitFromBelow(1, 1);
         Assert.Equal(2, block.Life);
@@ -227,8 +227,8 @@ public class PlayTests : SceneTests
         Assert.InRange(score.score, 2.9f, 3.1f);
         Assert.Equal(Mathf.Round(score.score).ToString(), GameObject.Find("SCORE").GetComponent<TextMeshProUGUI>().text);
         var before = score.score;
-        Play("click 1 1");
-        Assert.Equal(before + 27 + 0.06f, score.score, 3);
+        Play("click 1 1", "wait 0.02");
+        Assert.Equal(before + 27 + 0.12f, score.score, 3);
     }
 
     [Fact]
@@ -281,12 +281,18 @@ public class PlayTests : SceneTests
     {
         Play("press Start");
         var first = Game.CurrentBall;
+        Park();
         Game.NewBall();
         var ball = Game.CurrentBall;
         Assert.NotSame(first, ball);
         Assert.Equal("Ball(Clone)", ball.name);
         Assert.Equal(Game.Paddle.transform.position.y + 0.25f + 0.15f, ball.transform.position.y, 4);
-        Assert.Equal(ball.minSpeed, BallBody.velocity.magnitude, 3);
+        Play("wait 0.02");
+        Assert.Equal(first.minSpeed, ball.minSpeed);
+        Assert.Equal(first.minSpeed, BallBody.velocity.magnitude, 3);
         Assert.True(BallBody.velocity.y > 0);
+        Throw(4, 0, 3, 0);
+        Play("wait 0.5");
+        Assert.Contains("sound: hitWall", Output);
     }
 }
