@@ -53,9 +53,9 @@ public class HighScoreUIManager : MonoBehaviour
 
     void Update()
     {
-        // Return adds a score only when the input is unfocused, since a focused input submits
-        // through onSubmit in Start.
-        if (Input.GetKeyUp(KeyCode.Return) && !txtInput.isFocused)
+        // Return adds a score only while the score line shows and the input is unfocused, since a
+        // focused input submits through onSubmit in Start.
+        if (Input.GetKeyUp(KeyCode.Return) && !txtInput.isFocused && scoreLineElement.activeInHierarchy)
         {
             // The score text came from ToString("0"), so int.Parse reads it back as a whole
             // number.
