@@ -49,7 +49,7 @@ public class BlockPlacer : MonoBehaviour
 
         return result;
     }
-    public Sprite PickApperanceFromQueue()
+    public Sprite PickAppearanceFromQueue()
     {
         Sprite result = appearanceQueue[0];
 
@@ -69,7 +69,7 @@ public class BlockPlacer : MonoBehaviour
         // NextColour is read here and only removed by PickBlockFromQueue after GenerateBlock, so
         // that order must stay.
         block.Colour = NextColour;
-        block.sprite.sprite = PickApperanceFromQueue();
+        block.sprite.sprite = PickAppearanceFromQueue();
 
         var area = GameState.instance.blockArea;
         var neighbours = area.GetNeighbours(position, block.Colour);
@@ -117,7 +117,7 @@ public class BlockPlacer : MonoBehaviour
         {
 
             var hit = hits[0];
-            // Hit san extra block, move this display there
+            // Hit an extra block, move this display there
             var hitPosition = new Vector2(Mathf.Round(hit.point.x), Mathf.Round(hit.point.y));
             // The preview shows only over the build area and never over an existing block.
             if (!hits.Any(h => h.collider.gameObject.layer == LayerMask.NameToLayer("Build Area"))

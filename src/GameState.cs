@@ -82,9 +82,9 @@ public class GameState : MonoBehaviour
         // Removed before the life-block check below so the dying block is not counted.
         blockArea.RemoveBlock(deadBlock);
         // Do a little broken block effect
-        var prefab = Instantiate(brokenBlockPrefab, deadBlock.transform.position, Quaternion.identity);
+        var brokenBlock = Instantiate(brokenBlockPrefab, deadBlock.transform.position, Quaternion.identity);
         Color colour = deadBlock.sprite.color;
-        prefab.sprites.ForEach(s => { s.color = colour; });
+        brokenBlock.sprites.ForEach(s => { s.color = colour; });
         Destroy(deadBlock.gameObject);
 
         // The game ends when the last life block is gone, whether or not other blocks remain.
@@ -92,12 +92,12 @@ public class GameState : MonoBehaviour
         {
             isGameOver = true;
             // A null rank means the score misses the top ten, so the plain game over screen shows.
-            var score = HighscoreManager.instance.RankAttained(scoreManager.score);
-            if (score != null)
+            var rank = HighscoreManager.instance.RankAttained(scoreManager.score);
+            if (rank != null)
             {
 
                 gameOverWithScore.SetActive(true);
-                HighScoreUIManager.Instance.Show(score.Value, scoreManager.score.ToString("0"));
+                HighScoreUIManager.Instance.Show(rank.Value, scoreManager.score.ToString("0"));
             }
             else
             {

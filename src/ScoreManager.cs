@@ -54,7 +54,7 @@ public class ScoreManager : MonoBehaviour
         {
             // The time multiplier drops toward 0.5 as the life block loses life, e.g. 2 of 4 life
             // left with a start of 3 gives 1.75.
-            this.multiplier = Mathf.Lerp(0.5f, this.startMultiplier, ((float)life) / ((float)startLife));
+            this.multiplier = Mathf.Lerp(0.5f, this.startMultiplier, (float)life / startLife);
         }
     }
 

@@ -177,7 +177,7 @@ public class SoundManager : MonoBehaviour
     {
         // Difficulty is split into three equal bands, e.g. MaxDifficulty 9 gives bands up to 3, up
         // to 6, and above 6.
-        int difficultyIntervaL = GameDifficultyManager.instance.MaxDifficulty / 3;
+        int difficultyInterval = GameDifficultyManager.instance.MaxDifficulty / 3;
         // The level-up sting is skipped for the START call with 0 and for difficulty 1.
         if (difficulty > 1)
         {
@@ -187,10 +187,10 @@ public class SoundManager : MonoBehaviour
         this.backgroundPlayerOver.Stop();
 
         int newDifficulty = 1;
-        if (difficulty > difficultyIntervaL * 2)
+        if (difficulty > difficultyInterval * 2)
         {
             newDifficulty = 3;
-        } else if (difficulty > difficultyIntervaL)
+        } else if (difficulty > difficultyInterval)
         {
             newDifficulty = 2;
         }
